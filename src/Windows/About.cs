@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using WodlogWpfGui.L18n;
 
 namespace WodlogWpfGui
 {
