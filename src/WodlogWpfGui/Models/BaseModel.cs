@@ -19,7 +19,8 @@ namespace WodlogWpfGui.Models
         {
             Deactiviated,
             Background,
-            Normal
+            Normal,
+            After
         }
         #endregion Enums
         #region Events

@@ -9,6 +9,9 @@ namespace WodlogWpfGui.Models
 
     public interface IQueryBaseModel
     {
+        IEnumerable<Hero> SelectedHeroes { get; set; }
+        BaseModel.ModelPriority Priority { get; set; }
+        void Refresh();
     }
 
     #endregion Interfaces
