@@ -2,6 +2,7 @@ using System;
 using System.IO.Pipes;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 
@@ -103,6 +104,13 @@ namespace WodlogWpfGui
                 Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                    (Action)(() =>
                     {
+                        foreach (TabItem tab in Tabs.Items)
+                        {
+                            if ((string)tab.Header == archive.SelectedTab)
+                            {
+                                tab.IsSelected = true;
+                            }
+                        }
                     }));
             }
             if (archive.SelectedHeroes != null)
@@ -253,6 +261,7 @@ namespace WodlogWpfGui
             archive.Version = "0.1.0.0";
             archive.Report = Editor.CurrentReport;
             archive.SelectedHeroes = _heroSelectionViewModel.ActiveHeroes.Select(x => x.ToString()).ToArray();
+            archive.SelectedTab = (string)((TabItem)Tabs.SelectedItem).Header;
             archive.Compression = WodlogArchive.CompressionType.BZip2;
             return archive;
         }
@@ -268,6 +277,7 @@ namespace WodlogWpfGui
             archive.Version = "0.1.0.0";
             archive.Report = Editor.CurrentReport;
             archive.SelectedHeroes = _heroSelectionViewModel.ActiveHeroes.Select(x => x.ToString()).ToArray();
+            archive.SelectedTab = (string)((TabItem)Tabs.SelectedItem).Header;
             archive.Compression = WodlogArchive.CompressionType.None;
             return archive;
         }
