@@ -6,6 +6,7 @@ using System.Windows.Threading;
 using WodlogLibrary;
 using WodlogWpfGui;
 using WodlogWpfGui.Models;
+using WodlogWpfGui.Models.Structs;
 using Xunit;
 
 namespace WodlogTests
@@ -103,6 +104,21 @@ namespace WodlogTests
             Assert.Equal(new[] { "Zauber: 11 11 11" }, throws.Values.Select(Row).ToArray());
             Assert.Equal(new[] { "Zauber: 1 0 0 0 0" }, hits.Values.Select(Row).ToArray());
             Assert.Equal(new[] { "Eisgeschoss (Eiskristall): 5 5 5" }, damage.Values.Select(Row).ToArray());
+
+            // A target that carries no throw gives none to the throw statistics
+            Attack unthrown = new Attack(HeroNamed("Adalbert"), 10, 1, AttackType.Magic, new Skill("Eisgeschoss"), 12);
+            unthrown.Targets.Add(new Target(HeroNamed("Thorambur"), null, null, SuccessType.Hit));
+            Example.Records.Add(unthrown);
+            try
+            {
+                DefensiveThrowModel throwsWithUnthrown = new DefensiveThrowModel();
+                Refresh("Thorambur", throwsWithUnthrown);
+                Assert.Equal(new[] { "Zauber: 11 11 11" }, throwsWithUnthrown.Values.Select(Row).ToArray());
+            }
+            finally
+            {
+                Example.Records.Remove(unthrown);
+            }
         }
 
         [Fact]
@@ -115,6 +131,22 @@ namespace WodlogTests
             Assert.Equal(new[] { "L1 R1 15", "L1 R2 10", "L1 R2 13" },
                          hitpoints.Values.Select(x => x.Source.ToShortString() + " " + x.Value).ToArray());
             Assert.Equal(new[] { 8, 8, 8 }, manapoints.Values.Select(x => x.Value).ToArray());
+
+            // A level parsed while the tab reads its rows leaves the rows as the refresh read them
+            RoundAction parsed = new RoundAction(HeroNamed("Thorambur"), 5, 1);
+            using (IEnumerator<ValueSourcePair<int>> rows = hitpoints.Values.GetEnumerator())
+            {
+                rows.MoveNext();
+                Example.Records.Add(parsed);
+                try
+                {
+                    Assert.True(rows.MoveNext());
+                }
+                finally
+                {
+                    Example.Records.Remove(parsed);
+                }
+            }
         }
 
         [Fact]

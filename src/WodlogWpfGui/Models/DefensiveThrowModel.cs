@@ -18,6 +18,7 @@ namespace WodlogWpfGui.Models
                    from target in attackStats.attack.Targets
                    let targetStats = new { attackStats, target }
                    join hero in SelectedHeroes on targetStats.target.TargetHero equals hero
+                   where targetStats.target.Throw.HasValue
                    let heroTarStats = new { targetStats, hero }
                    let key = heroTarStats.targetStats.target.Skill != null ? 
                              heroTarStats.targetStats.target.Skill.ToString() : 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using WodlogLibrary;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -26,7 +27,7 @@ namespace WodlogWpfGui.Models
 
         private void RefreshCallback()
         {
-            Values = Query();
+            Values = Query().ToList();
         }
         #endregion Methods
         #region Properties
