@@ -38,7 +38,6 @@ namespace WodlogWpfGui
             var result = new WodlogArchive();
             using (var stream = App.ReceivedStream)
             {
-                result = new WodlogArchive();
                 result.Stream = App.ReceivedStream;
                 result.Compression = CompressionType.None;
                 result.ReadFrom();
@@ -92,9 +91,9 @@ namespace WodlogWpfGui
                         SelectedHeroes = (from x in heroes select x.Value).ToArray();
                     }
 
-                    selectedHeroes = wod.Element("SelectedTab");
-                    if (selectedHeroes != null)
-                        SelectedTab = selectedHeroes.Value;
+                    var selectedTab = wod.Element("SelectedTab");
+                    if (selectedTab != null)
+                        SelectedTab = selectedTab.Value;
                 }
 
                 tarstream.GetNextEntry();

@@ -11,7 +11,6 @@ namespace WodlogWpfGui.Views
         public OverviewView()
         {
             InitializeComponent();
-            var x = Resources["foofo"];
         }
         private void SkillCountItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
