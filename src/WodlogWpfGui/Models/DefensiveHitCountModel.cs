@@ -14,17 +14,13 @@ namespace WodlogWpfGui.Models
         {
             return from report in DataProvider
                    from attack in report.Records.OfType<Attack>()
-                   let attackStats = new { report, attack }
-                   from target in attackStats.attack.Targets
-                   let targetStats = new { attackStats, target }
-                   join hero in SelectedHeroes on targetStats.target.TargetHero equals hero
-                   let heroTarStats = new { targetStats, hero }
-                   let key = heroTarStats.targetStats.target.Skill != null ? 
-                             heroTarStats.targetStats.target.Skill.ToString() : 
-                             heroTarStats.targetStats.attackStats.attack.AttackType.ToLocalizedString()
-                   let heroKeyStats = new { heroTarStats, key }
-                   group heroKeyStats.heroTarStats.targetStats.target
-                   by heroKeyStats.key into grouped
+                   from target in attack.Targets
+                   join hero in SelectedHeroes on target.TargetHero equals hero
+                   let key = target.Skill != null ? 
+                             target.Skill.ToString() : 
+                             attack.AttackType.ToLocalizedString()
+                   group target
+                   by key into grouped
                    select new KeyValuePair<string, int[]>(grouped.Key, new[]
                                                                     {
                                                                         grouped.Count(x => x.Success == SuccessType.Hit), 

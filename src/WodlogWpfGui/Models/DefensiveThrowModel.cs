@@ -14,23 +14,19 @@ namespace WodlogWpfGui.Models
         {
             return from report in DataProvider
                    from attack in report.Records.OfType<Attack>()
-                   let attackStats = new { report, attack }
-                   from target in attackStats.attack.Targets
-                   let targetStats = new { attackStats, target }
-                   join hero in SelectedHeroes on targetStats.target.TargetHero equals hero
-                   where targetStats.target.Throw.HasValue
-                   let heroTarStats = new { targetStats, hero }
-                   let key = heroTarStats.targetStats.target.Skill != null ? 
-                             heroTarStats.targetStats.target.Skill.ToString() : 
-                             heroTarStats.targetStats.attackStats.attack.AttackType.ToLocalizedString()
-                   let heroKeyStats = new { heroTarStats, key }
-                   group heroKeyStats.heroTarStats.targetStats.target.Throw.Value
-                   by heroKeyStats.key into grouped
+                   from target in attack.Targets
+                   join hero in SelectedHeroes on target.TargetHero equals hero
+                   where target.Throw.HasValue
+                   let key = target.Skill != null ? 
+                             target.Skill.ToString() : 
+                             attack.AttackType.ToLocalizedString()
+                   group target.Throw.Value
+                   by key into grouped
                    select new KeyValuePair<string, double[]>(grouped.Key, new[]
                                                                     {
-                                                                        (double)grouped.Min(), 
+                                                                        grouped.Min(), 
                                                                         grouped.Average(), 
-                                                                        (double)grouped.Max()
+                                                                        grouped.Max()
                                                                     });
         }
         #endregion Methods

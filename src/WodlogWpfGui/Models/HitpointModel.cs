@@ -12,13 +12,9 @@ namespace WodlogWpfGui.Models
             var query =
                     from report in DataProvider
                     from data in report.Records.OfType<AttackerData>()
-                    let dataEntry = new { report, data }
-                    from set in dataEntry.data.DataSets
-                    let setEntry = new { dataEntry, set }
-                    let hero = setEntry.set.Hero
-                    join h in SelectedHeroes on hero equals h
-                    let heroEntry = new { setEntry, hero }
-                    select new ValueSourcePair<int>(setEntry.set.Hitpoints, heroEntry.setEntry.dataEntry.data.Source);
+                    from set in data.DataSets
+                    join hero in SelectedHeroes on set.Hero equals hero
+                    select new ValueSourcePair<int>(set.Hitpoints, data.Source);
             return query;
         }
     }

@@ -17,16 +17,16 @@ namespace WodlogWpfGui.Models
         public override IEnumerable<KeyValuePair<string, double[]>> Query()
         {
 
-            var foo = from report in DataProvider
-                       from ra in report.Records.OfType<WodlogLibrary.RoundAction>()
-                       select new { report, ra };
-            var joined = from e in foo
+            var roundActions = from report in DataProvider
+                               from ra in report.Records.OfType<WodlogLibrary.RoundAction>()
+                               select ra;
+            var joined = from ra in roundActions
                          join hero in SelectedHeroes
-                         on e.ra.Actor equals hero
-                         select new { e, hero };
+                         on ra.Actor equals hero
+                         select ra;
 
-            var groupedActions = from e in joined
-                                 group e.e.ra.Initiative by e.e.ra.ActionNumber into grp
+            var groupedActions = from ra in joined
+                                 group ra.Initiative by ra.ActionNumber into grp
                                  select grp;
 
             var result = from grouped in groupedActions

@@ -10,9 +10,9 @@ namespace WodlogWpfGui.Models
         public override IEnumerable<ValueSourcePair<int>> Query()
         {
             return DataProvider
-                .SelectMany(report => report.Records.OfType<AttackerData>(), (report, data) => new { report, data })
-                .SelectMany(e => e.data.DataSets, (e, set) => new { e, set })
-                .Join(SelectedHeroes, e => e.set.Hero, hero => hero, (e, hero) => new ValueSourcePair<int>(e.set.Manapoints, e.e.data.Source));
+                .SelectMany(report => report.Records.OfType<AttackerData>())
+                .SelectMany(data => data.DataSets, (data, set) => new { data, set })
+                .Join(SelectedHeroes, e => e.set.Hero, hero => hero, (e, hero) => new ValueSourcePair<int>(e.set.Manapoints, e.data.Source));
         }
     }
 }

@@ -9,10 +9,9 @@ namespace WodlogWpfGui.Models
         public override IEnumerable<KeyValuePair<Skill, int[]>> Query()
         {
             return DataProvider
-                .SelectMany(report => report.Records.OfType<Attack>(), (report, attack) => new {report, attack})
-                .Join(SelectedHeroes, e => e.attack.Actor, hero => hero, (e, hero) => new {e, hero})
-                .SelectMany(e => e.e.attack.Targets, (e, target) => new {e, target})
-                .Select(e => new {skill = e.e.e.attack.Skill, target = e.target})
+                .SelectMany(report => report.Records.OfType<Attack>())
+                .Join(SelectedHeroes, attack => attack.Actor, hero => hero, (attack, hero) => attack)
+                .SelectMany(attack => attack.Targets, (attack, target) => new {skill = attack.Skill, target})
                 .GroupBy(e => e.skill, e => e.target)
                 .Select(grouped => new KeyValuePair<Skill, int[]>(
                                        grouped.Key,

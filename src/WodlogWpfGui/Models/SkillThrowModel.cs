@@ -11,11 +11,8 @@ namespace WodlogWpfGui.Models
             var query =
                     from report in DataProvider
                     from attack in report.Records.OfType<Attack>()
-                    let attackEntry = new { report, attack }
-                    let hero = attackEntry.attack.Actor
-                    join h in SelectedHeroes on hero equals h
-                    let heroEntry = new { attackEntry, hero }
-                    group heroEntry.attackEntry.attack.Throw.Value by heroEntry.attackEntry.attack.Skill into grouped
+                    join hero in SelectedHeroes on attack.Actor equals hero
+                    group attack.Throw.Value by attack.Skill into grouped
                     select new KeyValuePair<Skill, double[]>(grouped.Key, new double[] { grouped.Min(), grouped.Average(), grouped.Max() });
             return query;
         }
